@@ -145,7 +145,8 @@ namespace LdtMerge
             }
             catch (Exception ex)
             {
-                _ = MessageDialog.Show(ex.Message, "Unbehandelter Fehler", MessageBoxButton.OK, TitleBarType.Orange);
+                // Dialogs are windows, so they are shown on the UI thread, not the pool thread.
+                RunOnMainThread(() => MessageDialog.Show(ex.Message, "Unbehandelter Fehler", MessageBoxButton.OK, TitleBarType.Orange));
             }
             finally
             {
@@ -251,8 +252,8 @@ namespace LdtMerge
 
             UpdateWindowMessage("Achtung LDTs vorhanden!");
 
-            var sharedWindow = MessageDialog.Show("Es befinden sich LDT Dateien im Eingangsordner.\nSollen diese gelöscht werden?", "LDT Dateien vorhanden",
-                                                    MessageBoxButton.YesNo, TitleBarType.Orange);
+            var sharedWindow = Current.Dispatcher.Invoke(() => MessageDialog.Show("Es befinden sich LDT Dateien im Eingangsordner.\nSollen diese gelöscht werden?", "LDT Dateien vorhanden",
+                                                    MessageBoxButton.YesNo, TitleBarType.Orange));
 
             // Any answer but Yes, including closing the dialog, keeps the files and makes the
             // caller abort the run.

@@ -27,7 +27,9 @@ namespace LdtMerge
         /// </summary>
         private void AdjustFontSize()
         {
-            while (StatusText.ActualHeight > 350 && StatusText.FontSize > 16)
+            // ActualHeight changes only at the next layout pass, so the new text is measured here.
+            StatusText.Measure(new Size(StatusText.ActualWidth, double.PositiveInfinity));
+            while (StatusText.DesiredSize.Height > 350 && StatusText.FontSize > 16)
             {
                 StatusText.FontSize -= 1;
                 StatusText.Measure(new Size(StatusText.ActualWidth, double.PositiveInfinity)); // Neuberechnung der Höhe

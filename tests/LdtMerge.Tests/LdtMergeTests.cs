@@ -101,5 +101,46 @@ namespace LdtMerge.Tests
             Assert.Equal(new[] { result }, FileNames());
             Assert.Equal("X", File.ReadAllText(Path.Join(folder, result)));
         }
+
+        private Task Merge(int version, IProgress<ProgressModel> progress) =>
+            version == 2 ? new Ldt2Service(store).MergeFilesAsync(progress) : new Ldt3Service(store).MergeFilesAsync(progress);
+
+        private sealed class FileArrivesWhileReading(string path) : IProgress<ProgressModel>
+        {
+            public void Report(ProgressModel value)
+            {
+                if (value.Text.StartsWith("1/")) File.WriteAllText(path, "C");
+            }
+        }
+
+        [Theory]
+        [InlineData(2)]
+        [InlineData(3)]
+        public async Task Merge_KeepsFileArrivingDuringMerge(int version)
+        {
+            store.LdtSettings.FileName = "ziel.ldt";
+            WriteFile("a.ldt", Ldt3File("A"), 10);
+            WriteFile("b.ldt", Ldt3File("B"), 5);
+
+            await Merge(version, new FileArrivesWhileReading(Path.Join(folder, "c.ldt")));
+
+            Assert.Equal(new[] { "c.ldt", "ziel.ldt" }, FileNames());
+            Assert.Equal("C", File.ReadAllText(Path.Join(folder, "c.ldt")));
+        }
+
+        [Theory]
+        [InlineData(2)]
+        [InlineData(3)]
+        public async Task Merge_TargetNotWritable_KeepsSingleFiles(int version)
+        {
+            store.LdtSettings.FileName = "Ziel.ldt";
+            Directory.CreateDirectory(Path.Join(folder, "Ziel.ldt"));
+            WriteFile("a.ldt", Ldt3File("A"), 10);
+            WriteFile("b.ldt", Ldt3File("B"), 5);
+
+            await Assert.ThrowsAsync<UnauthorizedAccessException>(() => Merge(version, new Progress<ProgressModel>()));
+
+            Assert.Equal(new[] { "a.ldt", "b.ldt" }, FileNames());
+        }
     }
 }

@@ -10,8 +10,8 @@ internal class Ldt2Service(SettingsStore settingsStore)
     private readonly SettingsStore settingsStore = settingsStore;
 
     /// <summary>
-    /// Reads all matching files, deletes them, then writes their concatenation under the configured
-    /// or newest file name.
+    /// Reads all matching files, writes their concatenation under the configured or newest file
+    /// name, then deletes the merged ones.
     /// </summary>
     public async Task MergeFilesAsync(IProgress<ProgressModel> progress)
     {
@@ -48,18 +48,18 @@ internal class Ldt2Service(SettingsStore settingsStore)
 
         progress.Report(new ProgressModel
         {
-            Text = "Lösche Einzeldateien...",
-            Type = LdtMerge.Models.LogType.Info
-        });
-        // Deletes with the current time as cutoff, so the target written next is not removed.
-        FileHelper.DeleteFiles(settingsStore.LdtSettings.LdtPath, settingsStore.LdtSettings.FileExtension);
-
-        progress.Report(new ProgressModel
-        {
             Text = "Zieldatei " + settingsStore.LdtSettings.FileName + " wird geschrieben...",
             Type = LdtMerge.Models.LogType.Info
         });
         await File.WriteAllLinesAsync(Path.Join(settingsStore.LdtSettings.LdtPath, settingsStore.LdtSettings.FileName), ldtContents, encoding);
+
+        progress.Report(new ProgressModel
+        {
+            Text = "Lösche Einzeldateien...",
+            Type = LdtMerge.Models.LogType.Info
+        });
+        // Deletes only the merged files, keeping the target and any file arriving since.
+        FileHelper.DeleteFiles(files.Where(x => !string.Equals(Path.GetFileName(x), settingsStore.LdtSettings.FileName, StringComparison.OrdinalIgnoreCase)).Select(x => new FileInfo(x)));
     }
 
     private static async Task<List<string>> LoadLdtContentsToStringListAsync(IProgress<ProgressModel> progress, string[] files, SettingsStore settingsStore)

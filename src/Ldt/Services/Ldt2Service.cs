@@ -2,8 +2,8 @@
  * Merges lab files of the older format by concatenation. Each file in the configured folder that
  * matches the search pattern is read with trailing line breaks trimmed, and all are written as
  * lines of one target file. The target takes its name from FileName or, when that is empty, from
- * the newest file, whose encoding is also used for writing. The single files are deleted before
- * the target is written, so their contents exist only in memory in between.
+ * the newest file, whose encoding is also used for writing. Only after the target is written are
+ * the merged single files deleted, except the one the target replaced.
  */
 using LdtMerge.Ldt.Helpers;
 using LdtMerge.Models;
@@ -48,15 +48,15 @@ namespace LdtMerge.Ldt.Services
 
             var encoding = FileHelper.GetLdtCodePage(latestFile);
 
-            // Einzeldateien löschen
-            progress.Report(new ProgressModel { Text = "Lösche Einzeldateien...", Type = LogType.Info });
-            // Deletes all matching files, including one already named like the target, which the
-            // write below recreates.
-            FileHelper.DeleteFiles(settingsStore.LdtSettings.LdtPath, settingsStore.LdtSettings.FileExtension);
-
             // Zieldatei schreiben
             progress.Report(new ProgressModel { Text = "Zieldatei " + settingsStore.LdtSettings.FileName + " wird geschrieben...", Type = LogType.Info });
             await File.WriteAllLinesAsync(Path.Join(settingsStore.LdtSettings.LdtPath, settingsStore.LdtSettings.FileName), ldtContents, encoding);
+
+            // Einzeldateien löschen
+            progress.Report(new ProgressModel { Text = "Lösche Einzeldateien...", Type = LogType.Info });
+            // Deletes only the merged files, not one arriving since; a merged file named like the
+            // target now holds the target and stays.
+            FileHelper.DeleteFiles(files.Where(x => !string.Equals(Path.GetFileName(x), settingsStore.LdtSettings.FileName, StringComparison.OrdinalIgnoreCase)).Select(x => new FileInfo(x)));
         }
 
         private static async Task<List<string>> LoadLdtContentsToStringListAsync(IProgress<ProgressModel> progress, string[] files, SettingsStore settingsStore)

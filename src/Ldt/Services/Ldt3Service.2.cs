@@ -24,7 +24,7 @@ internal class Ldt3Service(SettingsStore settingsStore)
         var files = Directory.GetFiles(settingsStore.LdtSettings.LdtPath, settingsStore.LdtSettings.FileExtension, SearchOption.TopDirectoryOnly);
 
         // Unlike version 2, a single file is still rewritten when a target name is configured.
-        if (1 >= files.Length && string.IsNullOrEmpty(settingsStore.LdtSettings.FileName))
+        if (files.Length == 0 || 1 >= files.Length && string.IsNullOrEmpty(settingsStore.LdtSettings.FileName))
         {
             progress.Report(new ProgressModel
             {
@@ -57,19 +57,18 @@ internal class Ldt3Service(SettingsStore settingsStore)
 
         progress.Report(new ProgressModel
         {
-            Text = "Lösche Einzeldateien...",
-            Type = LdtMerge.Models.LogType.Info
-        });
-        // Must follow GetNameOfLatestFile; once files are deleted it would throw on the empty
-        // folder.
-        FileHelper.DeleteFiles(settingsStore.LdtSettings.LdtPath, settingsStore.LdtSettings.FileExtension);
-
-        progress.Report(new ProgressModel
-        {
             Text = "Zieldatei " + settingsStore.LdtSettings.FileName + " wird geschrieben...",
             Type = LdtMerge.Models.LogType.Info
         });
         await File.WriteAllLinesAsync(Path.Join(settingsStore.LdtSettings.LdtPath, settingsStore.LdtSettings.FileName), ldtContents, encoding);
+
+        progress.Report(new ProgressModel
+        {
+            Text = "Lösche Einzeldateien...",
+            Type = LdtMerge.Models.LogType.Info
+        });
+        // Follows the write, so a failed write leaves the single files in place.
+        FileHelper.DeleteFiles(files.Where(x => !string.Equals(Path.GetFileName(x), settingsStore.LdtSettings.FileName, StringComparison.OrdinalIgnoreCase)).Select(x => new FileInfo(x)));
     }
 
     private static async Task<List<string>> LoadLdtContentsToStringListAsync(IProgress<ProgressModel> progress, string[] files, SettingsStore settingsStore)

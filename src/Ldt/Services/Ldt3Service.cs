@@ -2,8 +2,8 @@
  * Merges lab files of the newer format into one file that carries a hash line. Zero files end with
  * a message, and a single file is at most renamed. Two or more files become one header block, then
  * each file's data block cut out by regex, then a closing line. The hash of these lines is
- * appended with a prefix and a final fixed line. The single files are then deleted and the list is
- * written to FileName, or under the newest file's name, in that file's encoding.
+ * appended with a prefix and a final fixed line. The list is then written to FileName, or under the
+ * newest file's name, in that file's encoding, and only the merged single files are deleted.
  */
 using LdtMerge.Ldt.Helpers;
 using LdtMerge.Models;
@@ -76,13 +76,13 @@ namespace LdtMerge.Ldt.Services
             ldtContents.Add(GetHashString(hash));
             ldtContents.Add("01380018221");
 
-            // Einzeldateien löschen
-            progress.Report(new ProgressModel { Text = "Lösche Einzeldateien...", Type = LogType.Info });
-            FileHelper.DeleteFiles(settingsStore.LdtSettings.LdtPath, settingsStore.LdtSettings.FileExtension);
-
             // Zieldatei schreiben
             progress.Report(new ProgressModel { Text = "Zieldatei " + settingsStore.LdtSettings.FileName + " wird geschrieben...", Type = LogType.Info });
             await File.WriteAllLinesAsync(Path.Join(settingsStore.LdtSettings.LdtPath, settingsStore.LdtSettings.FileName), ldtContents, encoding);
+
+            // Einzeldateien löschen
+            progress.Report(new ProgressModel { Text = "Lösche Einzeldateien...", Type = LogType.Info });
+            FileHelper.DeleteFiles(files.Where(x => !string.Equals(Path.GetFileName(x), settingsStore.LdtSettings.FileName, StringComparison.OrdinalIgnoreCase)).Select(x => new FileInfo(x)));
         }
 
         /// <summary>
