@@ -95,7 +95,7 @@ namespace LdtMerge
 
                 // False only when the user declines deleting the leftover files; the client is
                 // then never started and the finally block ends the app.
-                if (!(ExistentFilesHandeled()))
+                if (!ExistentFilesHandeled())
                 {
                     UpdateWindowMessage("wird beendet...", string.Empty, false);
                     return;
@@ -236,31 +236,31 @@ namespace LdtMerge
         /// </summary>
         private bool ExistentFilesHandeled()
         {
-            var existentFilesTask = FileHelper.GetFiles(settingsStore.LdtSettings.LdtPath,
+            var existentFiles = FileHelper.GetFiles(settingsStore.LdtSettings.LdtPath,
                                                           settingsStore.LdtSettings.FileExtension,
                                                           Process.GetCurrentProcess().StartTime,
                                                           settingsStore.LdtSettings.FileName);
 
-            if (existentFilesTask.Any() is false)
+            if (existentFiles.Any() is false)
                 return true;
 
             if (settingsStore.LdtSettings.AskBeforeRemoval is false)
             {
-                CleanUpLdtFiles(existentFilesTask);
+                CleanUpLdtFiles(existentFiles);
                 return true;
             }
 
             UpdateWindowMessage("Achtung LDTs vorhanden!");
 
-            var sharedWindow = Current.Dispatcher.Invoke(() => MessageDialog.Show("Es befinden sich LDT Dateien im Eingangsordner.\nSollen diese gelöscht werden?", "LDT Dateien vorhanden",
+            var answer = Current.Dispatcher.Invoke(() => MessageDialog.Show("Es befinden sich LDT Dateien im Eingangsordner.\nSollen diese gelöscht werden?", "LDT Dateien vorhanden",
                                                     MessageBoxButton.YesNo, TitleBarType.Orange));
 
             // Any answer but Yes, including closing the dialog, keeps the files and makes the
             // caller abort the run.
-            if (sharedWindow != MessageBoxResult.Yes)
+            if (answer != MessageBoxResult.Yes)
                 return false;
 
-            CleanUpLdtFiles(existentFilesTask);
+            CleanUpLdtFiles(existentFiles);
             return true;
         }
 
@@ -359,15 +359,6 @@ namespace LdtMerge
                 return;
 
             process.Exited -= OnProcessExited;
-
-            if (process.ExitCode != 0)
-            {
-                _ = $"Process exited with code: {process.ExitCode} (PID: {process.Id})";
-            }
-            else
-            {
-                _ = $"Process completed successfully (PID: {process.Id})";
-            }
 
             UpdateWindowMessage("Infobox Web Client wurde beendet...");
 
