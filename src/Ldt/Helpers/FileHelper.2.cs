@@ -54,14 +54,14 @@ public static class FileHelper
         return hash;
     }
 
-    private static byte[] GetShaHash(byte[] fileBytes, int keySize)
+    private static byte[] GetShaHash(byte[] fileBytes, int hashSize)
     {
-        using HashAlgorithm algorithm = GetAlgorithm(keySize);
+        using HashAlgorithm algorithm = GetAlgorithm(hashSize);
         byte[] hashedBytes = algorithm.ComputeHash(fileBytes);
         return hashedBytes;
     }
 
-    private static HashAlgorithm GetAlgorithm(int keySize) => keySize switch
+    private static HashAlgorithm GetAlgorithm(int hashSize) => hashSize switch
     {
         160 => SHA1.Create(),
         256 => SHA256.Create(),

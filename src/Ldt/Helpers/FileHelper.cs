@@ -31,8 +31,8 @@ namespace LdtMerge.Ldt.Helpers
             var itemFileName = Path.GetFileName(filename);
             // The first letter of the file name chooses the encoding, e.g. "z0001.ldt" gives "Z"
             // and so code page 28605; letters not listed fall back to Encoding.Default.
-            var mutatedInput = itemFileName[..1].ToUpper();
-            return mutatedInput switch
+            var firstLetter = itemFileName[..1].ToUpper();
+            return firstLetter switch
             {
                 "X" => Encoding.GetEncoding("IBM437"),
                 "S" => Encoding.GetEncoding("x-IA5-German"),
@@ -51,32 +51,31 @@ namespace LdtMerge.Ldt.Helpers
         }
         /// <summary>
         /// Overwrites the file with the lines in the given encoding and reads it back, so the hash
-        /// covers exactly the encoded bytes, line breaks included; key size 160 selects SHA-1,
-        /// giving 20 bytes.
+        /// covers exactly the encoded bytes, line breaks included; a hash size of 160 bits
+        /// selects SHA-1, giving 20 bytes.
         /// </summary>
         internal static async Task<byte[]> GetHashFromFileAsync(string tempFile, Encoding encoding, List<string> ldtContents)
         {
             await File.WriteAllLinesAsync(tempFile, ldtContents, encoding);
             var fileBytes = await File.ReadAllBytesAsync(tempFile);
-            var sha256Hash = GetShaHash(fileBytes, 160);
-            return sha256Hash;
+            return GetShaHash(fileBytes, SHA1.HashSizeInBits);
         }
-        private static byte[] GetShaHash(byte[] fileBytes, int keySize)
+        private static byte[] GetShaHash(byte[] fileBytes, int hashSize)
         {
             // The using declaration disposes the algorithm once ComputeHash returns.
-            using var hash = GetAlgorithm(keySize);
+            using var algorithm = GetAlgorithm(hashSize);
 
-            return hash.ComputeHash(fileBytes);
+            return algorithm.ComputeHash(fileBytes);
         }
-        private static HashAlgorithm GetAlgorithm(int keySize)
+        private static HashAlgorithm GetAlgorithm(int hashSize)
         {
             // Sizes not listed fall back to SHA-256.
-            return keySize switch
+            return hashSize switch
             {
-                160 => SHA1.Create(),
-                256 => SHA256.Create(),
-                384 => SHA384.Create(),
-                512 => SHA512.Create(),
+                SHA1.HashSizeInBits => SHA1.Create(),
+                SHA256.HashSizeInBits => SHA256.Create(),
+                SHA384.HashSizeInBits => SHA384.Create(),
+                SHA512.HashSizeInBits => SHA512.Create(),
                 _ => SHA256.Create(),
             };
         }
@@ -90,8 +89,7 @@ namespace LdtMerge.Ldt.Helpers
             var latestFile = Directory.GetFiles(filePath, fileExtension)
                 .OrderByDescending(x => new FileInfo(x).LastWriteTime)
                 .First();
-            var fileName = Path.GetFileName(latestFile);
-            return fileName;
+            return Path.GetFileName(latestFile);
         }
         internal static void DeleteFiles(string filePath, string fileExtension)
         {
@@ -145,8 +143,7 @@ namespace LdtMerge.Ldt.Helpers
         {
             // Only the file name decides the encoding; the folder part is dropped first.
             var encoding = GetLdtCodePage(Path.GetFileName(filePath));
-            var content = await File.ReadAllTextAsync(filePath, encoding);
-            return content;
+            return await File.ReadAllTextAsync(filePath, encoding);
         }
         public static bool IsBase64(this string inputString)
         {

@@ -103,11 +103,11 @@ namespace LdtMerge.Ldt.Services
                 {
                     // A Base64 Ldt3Header from the settings is decoded and used as the header;
                     // otherwise the header block is cut from the first file's content.
-                    var output0 = FileHelper.IsBase64(settingsStore.LdtSettings.Ldt3Header)
+                    var header = FileHelper.IsBase64(settingsStore.LdtSettings.Ldt3Header)
                                   ? FileHelper.Base64ToString(settingsStore.LdtSettings.Ldt3Header)
                                   : GetLdtHeader(content);
 
-                    output.Add(output0);
+                    output.Add(header);
                 }
 
                 output.Add(ParseLdtContent(content));
